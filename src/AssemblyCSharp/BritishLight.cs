@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+    public class BritishLight:Troops
+    {
+        public BritishLight()
+        {
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            // Stats load in Start, not the constructor. The start values must be set before the
+            // current values that copy them.
+            StartStrengthValue = 100;
+            StartMoraleValue = 7;
+            StartMoveValue = 6;
+            weaponrange = 4;
+            type = "Infantry";
+            RangedAttackValue = 36;
+            MeleeValue = 2;
+            Side = "AngloAllies";
+            StrengthValue = StartStrengthValue;
+            MoraleValue = StartMoraleValue;
+            // Current movement repeats StartMoveValue's 6 as a literal, so edit both together.
+            MovementValue = 6;
+            musketcharge = true;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+    public class BritishLine:Troops
+    {
+        public BritishLine()
+        {
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            // Stats load in Start, not the constructor. Current strength and morale copy the start
+            // values, so those must be assigned first.
+            StartStrengthValue = 100;
+            StartMoraleValue = 7;
+            StartMoveValue = 4;
+            weaponrange = 4;
+            type = "Infantry";
+            RangedAttackValue = 30;
+            MeleeValue = 3;
+            Side = "AngloAllies";
+            StrengthValue = StartStrengthValue;
+            MoraleValue = StartMoraleValue;
+            // Current movement repeats StartMoveValue's 4 as a literal, so edit both together.
+            MovementValue = 4;
+            musketcharge = true;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+    public class BritishRifles:Troops
+    {
+        public BritishRifles()
+        {
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            // Stats load in Start. This unit starts weaker, at 80, but has the longest infantry
+            // range, 6. The start values are set first.
+            StartStrengthValue = 80;
+            StartMoraleValue = 7;
+            StartMoveValue = 6;
+            weaponrange = 6;
+            type = "Infantry";
+            RangedAttackValue = 50;
+            MeleeValue = 1;
+            Side = "AngloAllies";
+            StrengthValue = StartStrengthValue;
+            MoraleValue = StartMoraleValue;
+            // Current movement repeats StartMoveValue's 6 as a literal, so edit both together.
+            MovementValue = 6;
+            musketcharge = true;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+    public class FrenchCurassier:Troops
+    {
+        public FrenchCurassier()
+        {
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            // Cavalry has weaponrange 0 and no ranged attack, so it only fights in melee. Start
+            // values precede the current values copying them.
+            StartStrengthValue = 50;
+            StartMoraleValue = 15;
+            StartMoveValue = 8;
+            weaponrange = 0;
+            type = "Cavalry";
+            RangedAttackValue = 0;
+            MeleeValue = 7;
+            Side = "France";
+            StrengthValue = StartStrengthValue;
+            MoraleValue = StartMoraleValue;
+            // Current movement repeats StartMoveValue's 8 as a literal, so keep both in step.
+            MovementValue = 8;
+            musketcharge = true;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+    public class FrenchGuardGrenadier:Troops
+    {
+        public FrenchGuardGrenadier()
+        {
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            // Stats load in Start, not the constructor. Start strength and morale must be set
+            // before the current values copy them.
+            StartStrengthValue = 100;
+            StartMoraleValue = 16;
+            StartMoveValue = 6;
+            weaponrange = 3;
+            type = "Infantry";
+            RangedAttackValue = 28;
+            MeleeValue = 5;
+            Side = "France";
+            StrengthValue = StartStrengthValue;
+            MoraleValue = StartMoraleValue;
+            // Current movement repeats StartMoveValue's 6 as a literal, so edit both together.
+            MovementValue = 6;
+            musketcharge = true;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using AssemblyCSharp;
+
+public class PrussianDeathHeadHussar : Troops
+{
+	public PrussianDeathHeadHussar ()
+	{
+	}
+
+	/// <summary>
+	/// Sets cavalry starting values with no ranged attack and zero weapon range.
+	/// </summary>
+	void Start () {
+		StartStrengthValue = 50;
+		StartMoraleValue = 12;
+		StartMoveValue = 10;
+		weaponrange = 0;
+		type = "Cavalry";
+		RangedAttackValue = 0;
+		MeleeValue = 5;
+		Side = "AngloAllies";
+
+		// Init values to start
+		StrengthValue = StartStrengthValue;
+		MoraleValue = StartMoraleValue;
+		// Kept equal to StartMoveValue so the first turn has full movement.
+		MovementValue = 10;
+		musketcharge = true;
+	}
+
+}
