@@ -871,12 +871,12 @@ public class Map : MonoBehaviour {
 	/// </summary>
 	IEnumerator AI() {
 
+		playerhasaccess = false;
 		yield return new WaitForSeconds(1);
 		
 		troopCoordinates = string.Empty;
 		playerCoordinates = string.Empty;
 		Vector3 AIObjective = new Vector3(0.0f,0.0f,0.0f);
-		playerhasaccess = false;
 		GUIMessage = "AI Player is moving";
 		
 		object[] objsAllTroops = FindObjectsOfType(typeof(Troops));
@@ -890,6 +890,7 @@ public class Map : MonoBehaviour {
 				// Also rebuilds the coordinate strings that AIcombat and checkMorale read to find
 				// occupied hexes. These strings are reset only at the top of this coroutine.
 				Troops AItargetedunit = getunitatposition(objsAllTroops, objAIPlayerTroop);
+				if (AItargetedunit == null) break;
 				
 				object[] objsVictoryPoints = FindObjectsOfType(typeof(VictoryPoint));
 
@@ -1009,6 +1010,7 @@ public class Map : MonoBehaviour {
 				objAIPlayerTroop.MovementValue = objAIPlayerTroop.StartMoveValue;
 				
 				playerTrooppositions.Clear();
+				playerVPpositions.Clear();
 
 			}
 		}
@@ -1206,7 +1208,7 @@ public class Map : MonoBehaviour {
 
 		foreach (VictoryPoint objVP in objsVictoryPoints) {
 		
-			if (objVP.transform.position == vpposition)
+			if (objVP.transform.position == new Vector3(vpposition.x, vpposition.y, objVP.transform.position.z))
 				return true;
 		}
 			
@@ -1465,8 +1467,8 @@ public class Map : MonoBehaviour {
 					Debug.Log("Ranged: " + PlayerAttackFormulaHits);
 						Debug.Log(AIsCombatRandom);
 					
-					// Doubles the hits dealt when the firing AI unit is itself in square.
-					if (AITroop.squareformation == true) PlayerAttackFormulaHits = PlayerAttackFormulaHits * 2.0f;
+					// Doubles the hits dealt when the player's target is in square.
+					if (PlayerTroop.squareformation == true) PlayerAttackFormulaHits = PlayerAttackFormulaHits * 2.0f;
 					
 					PlayerTroop.StrengthValue = PlayerTroop.StrengthValue - System.Convert.ToInt32(PlayerAttackFormulaHits);
 					AITroop.musketcharge = false;
