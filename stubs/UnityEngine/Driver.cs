@@ -56,6 +56,9 @@ namespace UnityEngine
             Screen.width = width;
             Screen.height = height;
             buildScene = level0;
+            Time.time = 0;
+            Input.held = Input.down = false;
+            Application.pendingLevel = null;
             Load();
         }
 
