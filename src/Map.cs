@@ -1010,7 +1010,6 @@ public class Map : MonoBehaviour {
 				objAIPlayerTroop.MovementValue = objAIPlayerTroop.StartMoveValue;
 				
 				playerTrooppositions.Clear();
-				playerVPpositions.Clear();
 
 			}
 		}
