@@ -181,7 +181,7 @@ public class Map : MonoBehaviour {
 						hexgrid[j, k] = obj;
 						
 					}
-					else if (id == "road2100") {
+					else if (id.Contains("road2100")) {
 						
 						GameObject obj = (GameObject)Instantiate(road21);
 						obj.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
@@ -924,6 +924,7 @@ public class Map : MonoBehaviour {
 						float mindistancevp = Mathf.Infinity;
 
 						object[] objsAllVPs = FindObjectsOfType(typeof(VictoryPoint));
+						playerVPpositions.Clear();
 						
 						foreach (VictoryPoint objVP in objsAllVPs) {
 						
@@ -1541,7 +1542,7 @@ public class Map : MonoBehaviour {
 					retreatsuccess = true;
 				else {
 					routcounter = routcounter + 1;
-					retreatdirection = routcounter * retreatdirection;
+					retreatdirection = routcounter * getretreatdirection(objunitmotion.transform.position, objunitagainst.transform.position);
 					objunitmotion.State = Troops.stateBroken;
 				}
 					
@@ -1562,7 +1563,7 @@ public class Map : MonoBehaviour {
 						
 						// The unit is marked broken when the roll beats its morale threshold by
 						// more than 0.10.
-						if ((moralecheckagainstunit - 0.10) > (objunitmotion.MoraleValue/10))	objunitmotion.State = Troops.stateBroken;
+						if ((moralecheckagainstunit - 0.10) > (objunitmotion.MoraleValue/10f))	objunitmotion.State = Troops.stateBroken;
 						
 					}
 					

@@ -233,7 +233,7 @@ public class Troops : MonoBehaviour {
 	{
 		// Coordinates are matched as text by rounding to one decimal, as Vector3.ToString formats
 		// them.
-		if (enemyCoordinates.Contains ("(" + Math.Round (hextileposition.x, 1) + ", " + Math.Round (hextileposition.y, 1) + ", ")) {
+		if (enemyCoordinates.Contains ("(" + Math.Round (hextileposition.x, 1).ToString ("F1") + ", " + Math.Round (hextileposition.y, 1).ToString ("F1") + ", ")) {
 			var makeHex = (GameObject)Instantiate (targethex);
 			makeHex.transform.position = hextileposition;
 			makeHex.tag = "Respawn";
@@ -402,6 +402,9 @@ public class Troops : MonoBehaviour {
 					// Distance is measured again because checkMorale may have moved either unit
 					// away, which ends the loop.
 					distance = Vector3.Distance (objunitmotion.transform.position, transform.position);
+					// It also ends once either unit is out of the fight, or when a round costs neither
+					// side a man, as the rolls stay the same for every round.
+					if (StrengthValue < 1 || MoraleValue < 1 || objunitmotion.StrengthValue < 1 || objunitmotion.MoraleValue < 1 || Convert.ToInt32 (resultattacker) == 0 && Convert.ToInt32 (resultdefender) == 0) break;
                 }
                 if (objunitmotion.musketcharge) {
 					if (enemyCoordinates.Contains (transform.position.ToString ())) {
@@ -502,9 +505,8 @@ public class Troops : MonoBehaviour {
 					retreated = true;
 				} else {
 					tries++;
-					// Doubling and then tripling the direction gives 2x and then 6x the base hex
-					// step, not 2x and 3x.
-					direction = tries * direction;
+					// The step grows to 2x and then 3x the base hex step.
+					direction = tries * getretreatdirection (objunitmotion.transform.position, objunitagainst.transform.position);
 					objunitmotion.State = stateBroken;
 				}
 			}
@@ -515,9 +517,7 @@ public class Troops : MonoBehaviour {
 					if (occupationofretreattile.collider == null) {
 						objunitmotion.transform.position += direction;
 
-						// MoraleValue / 10 is integer division here, so morale 7 compares against
-						// 0.
-						if (moralecheck2 - 0.1 > objunitmotion.MoraleValue / 10) {
+						if (moralecheck2 - 0.1 > objunitmotion.MoraleValue / 10.0f) {
 							objunitmotion.State = stateBroken;
 						} 
 					}

@@ -57,6 +57,8 @@ public class BoardTests
 		Assert.Equal(2, Tile(4, 5).totalcost);
 		Click(1, 7);
 		Assert.Equal(3, Tile(1, 8).totalcost);
+		// The Scots Greys start with their full 7, no more.
+		Assert.All(Tiles, t => Assert.InRange(t.totalcost, 1, 7));
 		Example.Press("btnFranceTurn");
 		Click(4, 11);
 		Assert.Equal(3, Tile(6, 11).totalcost);
@@ -140,7 +142,22 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void AUnitInAFarmhouseIsFiredOnInsteadOfCharged()
+	public void MeleeEndsWhenARoundCostsNeitherSideAMan()
+	{
+		Start("btn2Players");
+		Click(1, 7);
+		Click(1, 10);
+		var greys = Unit(1, 10);
+		var line = Unit(1, 11);
+		greys.StrengthValue = line.StrengthValue = 2;
+		greys.MoraleValue = line.MoraleValue = 1;
+		Assert.True(System.Threading.Tasks.Task.Run(() => Click(1, 11)).Wait(10000));
+		Assert.True(greys.StrengthValue == 2 && line.StrengthValue == 2);
+		Assert.Equal(0, greys.MovementValue);
+	}
+
+	[Fact]
+	public void AUnitInAFarmhouseIsFiredOnInsteadOfChargedAndHoldsItToTheEnd()
 	{
 		Start("btn2Players");
 		Example.Press("btnFranceTurn");
@@ -156,6 +173,16 @@ public class BoardTests
 		Assert.False(light.musketcharge);
 		Assert.True(guard.StrengthValue < 100);
 		Assert.True(OnHex(guard, 4, 9));
+
+		// Worn down, the guard charges from the farmhouse, cannot fall back, and the melee ends
+		// when it is destroyed.
+		Example.Press("btnFranceTurn");
+		guard.StrengthValue = 30;
+		guard.MoraleValue = 2;
+		Click(4, 9);
+		Click(4, 8);
+		Assert.True(guard == null);
+		Assert.True(OnHex(light, 4, 8) && light.StrengthValue > 90);
 	}
 
 	[Fact]

@@ -42,6 +42,23 @@ public class TurnTests
 	}
 
 	[Fact]
+	public void ComputerInfantryHeadOnlyForPointsThePlayerStillHolds()
+	{
+		Start("btnPlayFrance");
+		var point = Object.FindObjectsOfType(typeof(VictoryPoint)).Cast<VictoryPoint>().Single(v => OnHex(v, 3, 9));
+		var landwehr = Unit(7, 6);
+		Click(4, 11);
+		Click(3, 9);
+		Example.Press("btnEndTurn");
+		Driver.Wait(20);
+		Example.Press("btnEndTurn");
+		Driver.Wait(20);
+		// The highlanders took the point back before the landwehr moved, so it heads for 6, 12.
+		Assert.Equal("AngloAllies", point.Side);
+		Assert.True(Vector3.Distance(landwehr.transform.position, Hex(6, 12)) < 2);
+	}
+
+	[Fact]
 	public void ComputerInfantryFormsSquareAgainstCavalryWithinTwo()
 	{
 		Start("btnPlayFrance");

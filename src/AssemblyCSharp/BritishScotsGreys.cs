@@ -23,8 +23,7 @@ namespace AssemblyCSharp
             Side = "AngloAllies";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement is set from its own literal rather than from StartMoveValue.
-            MovementValue = 12;
+            MovementValue = 7;
             musketcharge = true;
         }
     }
