@@ -17,6 +17,8 @@ static class Scene
 
 	public static Troops Unit(int column, int row) => Units.SingleOrDefault(u => OnHex(u, column, row));
 
+	public static VictoryPoint Point(int column, int row) => Object.FindObjectsOfType(typeof(VictoryPoint)).Cast<VictoryPoint>().Single(v => OnHex(v, column, row));
+
 	public static bool OnHex(Component c, int column, int row) => Vector3.Distance(new Vector3(c.transform.position.x, c.transform.position.y, 0), Hex(column, row)) < 0.01f;
 
 	/// <summary>Where the map puts column j, row k: odd columns half a hex higher.</summary>

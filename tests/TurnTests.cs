@@ -45,7 +45,7 @@ public class TurnTests
 	public void ComputerInfantryHeadOnlyForPointsThePlayerStillHolds()
 	{
 		Start("btnPlayFrance");
-		var point = Object.FindObjectsOfType(typeof(VictoryPoint)).Cast<VictoryPoint>().Single(v => OnHex(v, 3, 9));
+		var point = Point(3, 9);
 		var landwehr = Unit(7, 6);
 		Click(4, 11);
 		Click(3, 9);
@@ -95,7 +95,7 @@ public class TurnTests
 	public void AVictoryPointTakesTheSideAndFlagOfTheUnitOnIt()
 	{
 		Start("btnPlayFrance");
-		var point = Object.FindObjectsOfType(typeof(VictoryPoint)).Cast<VictoryPoint>().Single(v => OnHex(v, 3, 9));
+		var point = Point(3, 9);
 		Assert.Equal("", point.Side);
 		Click(4, 11);
 		Click(3, 9);
