@@ -23,7 +23,7 @@ public class PrussianDeathHeadHussar : Troops
 		StrengthValue = StartStrengthValue;
 		MoraleValue = StartMoraleValue;
 		// Kept equal to StartMoveValue so the first turn has full movement.
-		MovementValue = 10;
+		MovementValue = StartMoveValue;
 		musketcharge = true;
 	}
 

@@ -25,7 +25,7 @@ namespace AssemblyCSharp
             // copy whatever the fields held before.
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            MovementValue = 2;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

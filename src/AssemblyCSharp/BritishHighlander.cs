@@ -22,9 +22,7 @@ namespace AssemblyCSharp
             Side = "AngloAllies";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement is set from a literal, not StartMoveValue, so both need changing
-            // together.
-            MovementValue = 4;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

@@ -23,9 +23,7 @@ namespace AssemblyCSharp
             Side = "AngloAllies";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement is written as a literal equal to StartMoveValue, so keep the two in
-            // step.
-            MovementValue = 8;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

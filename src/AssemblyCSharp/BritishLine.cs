@@ -23,8 +23,7 @@ namespace AssemblyCSharp
             Side = "AngloAllies";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement repeats StartMoveValue's 4 as a literal, so edit both together.
-            MovementValue = 4;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

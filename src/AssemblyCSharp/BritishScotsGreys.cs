@@ -23,7 +23,7 @@ namespace AssemblyCSharp
             Side = "AngloAllies";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            MovementValue = 7;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

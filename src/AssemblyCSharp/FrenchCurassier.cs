@@ -23,8 +23,7 @@ namespace AssemblyCSharp
             Side = "France";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement repeats StartMoveValue's 8 as a literal, so keep both in step.
-            MovementValue = 8;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

@@ -23,8 +23,7 @@ namespace AssemblyCSharp
             Side = "France";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement repeats StartMoveValue's 6 as a literal, so edit both together.
-            MovementValue = 6;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

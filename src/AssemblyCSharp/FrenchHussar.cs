@@ -23,8 +23,7 @@ namespace AssemblyCSharp
             Side = "France";
             StrengthValue = StartStrengthValue;
             MoraleValue = StartMoraleValue;
-            // Current movement repeats StartMoveValue's 10 as a literal, so keep both in step.
-            MovementValue = 10;
+            MovementValue = StartMoveValue;
             musketcharge = true;
         }
     }

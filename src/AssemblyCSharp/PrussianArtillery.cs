@@ -25,7 +25,7 @@ namespace AssemblyCSharp
 				StrengthValue = StartStrengthValue;
 				MoraleValue = StartMoraleValue;
 				// Kept equal to StartMoveValue so the first turn has full movement.
-				MovementValue = 2;
+				MovementValue = StartMoveValue;
 				musketcharge = true;
 			}
 	}

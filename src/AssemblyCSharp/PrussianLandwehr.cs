@@ -23,7 +23,7 @@ namespace AssemblyCSharp
 				StrengthValue = StartStrengthValue;
 				MoraleValue = StartMoraleValue;
 				// Kept equal to StartMoveValue so the first turn has full movement.
-				MovementValue = 6;
+				MovementValue = StartMoveValue;
 				musketcharge = true;
 			}
 	}

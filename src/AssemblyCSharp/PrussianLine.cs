@@ -24,7 +24,7 @@ namespace AssemblyCSharp
 				StrengthValue = StartStrengthValue;
 				MoraleValue = StartMoraleValue;
 				// Kept equal to StartMoveValue so the first turn has full movement.
-				MovementValue = 4;
+				MovementValue = StartMoveValue;
 				musketcharge = true;
 			}
 	}
