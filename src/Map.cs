@@ -1265,10 +1265,7 @@ public class Map : MonoBehaviour {
 		}
 
 		object[] objsMovementTiles = FindObjectsOfType(typeof(MovementTile));
-		MovementTile objMovementTiles = null;
-		foreach (MovementTile objMovementTiles2 in objsMovementTiles) {
-			
-			objMovementTiles = objMovementTiles2;
+		foreach (MovementTile objMovementTiles in objsMovementTiles) {
 			
 			if (objMovementTiles.tag.ToString() == "Respawn") Destroy(objMovementTiles.gameObject);
 			
@@ -1276,20 +1273,14 @@ public class Map : MonoBehaviour {
 		
 		
 		object[] objsTargetTiles = FindObjectsOfType(typeof(TargetTile));
-		TargetTile objTargetTiles = null;
-		foreach (TargetTile objTargetTiles2 in objsTargetTiles) {
-			
-			objTargetTiles = objTargetTiles2;
+		foreach (TargetTile objTargetTiles in objsTargetTiles) {
 			
 			if (objTargetTiles.tag.ToString() == "Respawn") Destroy(objTargetTiles.gameObject);
 			
 		}
 		
 		object[] objsSelectTiles = FindObjectsOfType(typeof(SelectTile));
-		SelectTile objSelectTiles = null;
-		foreach (SelectTile objSelectTiles2 in objsSelectTiles) {
-			
-			objSelectTiles = objSelectTiles2;
+		foreach (SelectTile objSelectTiles in objsSelectTiles) {
 			
 			if (objSelectTiles.tag.ToString() == "Respawn") Destroy(objSelectTiles.gameObject);
 			

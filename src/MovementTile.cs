@@ -32,16 +32,14 @@ public class MovementTile : MonoBehaviour {
 		if(Input.GetMouseButtonDown(0) && playermovetile) {
 			
 	       	object[] objects = FindObjectsOfType(typeof(Troops)); 
-			Troops currenttroop = null;
 			// Find the selected troop
 			foreach (Troops go in objects) {
 				if(go.State==Troops.stateSelected) {
-					currenttroop = go;
 					// Move the troop
-					currenttroop.transform.position = new Vector3(transform.position.x, transform.position.y, -1);
+					go.transform.position = new Vector3(transform.position.x, transform.position.y, -1);
 					// Must use the same formula as Start so the troop never spends more than the
 					// tile allowed.
-					currenttroop.MovementValue = currenttroop.MovementValue - (((ring-1)*2)+1 + cost);
+					go.MovementValue = go.MovementValue - (((ring-1)*2)+1 + cost);
 					// Old tiles are cleared before new ones are generated from the new position,
 					// so stale options never remain.
 					destroymovetiles();
@@ -61,27 +59,21 @@ public class MovementTile : MonoBehaviour {
 	/// </summary>
 	void destroymovetiles() {
 		object[] moveTiles = FindObjectsOfType(typeof(MovementTile));
-		MovementTile go2 = null;
 		foreach (MovementTile go in moveTiles) {
-			go2 = go;
-			if(go2.tag.ToString() == "Respawn") {
-				Destroy(go2.gameObject);
+			if(go.tag.ToString() == "Respawn") {
+				Destroy(go.gameObject);
 			}
 		}
 		object[] targtiles = FindObjectsOfType(typeof(TargetTile));
-		TargetTile go3 = null;
 		foreach (TargetTile go in targtiles) {
-			go3 = go;
-			if(go3.tag.ToString() == "Respawn") {
-				Destroy(go3.gameObject);
+			if(go.tag.ToString() == "Respawn") {
+				Destroy(go.gameObject);
 			}
 		}
 		object[] selTiles = FindObjectsOfType(typeof(SelectTile));
-		SelectTile go4 = null;
 		foreach (SelectTile go in selTiles) {
-			go4 = go;
-			if(go4.tag.ToString() == "Respawn") {
-				Destroy(go4.gameObject);
+			if(go.tag.ToString() == "Respawn") {
+				Destroy(go.gameObject);
 			}
 		}
 	}

@@ -19,20 +19,16 @@ public class Tile : MonoBehaviour {
 		}
 		
 		object[] moveTiles = FindObjectsOfType(typeof(MovementTile));
-		MovementTile go2 = null;
 		foreach (MovementTile go in moveTiles) {
 			
-			go2 = go;
-			if(go2.tag.ToString() == "Respawn") {
-				Destroy(go2.gameObject);
+			if(go.tag.ToString() == "Respawn") {
+				Destroy(go.gameObject);
 			}
 		}
 		object[] targtiles = FindObjectsOfType(typeof(TargetTile));
-		TargetTile go3 = null;
 		foreach (TargetTile go in targtiles) {
-			go3 = go;
-			if(go3.tag.ToString() == "Respawn") {
-				Destroy(go3.gameObject);
+			if(go.tag.ToString() == "Respawn") {
+				Destroy(go.gameObject);
 			}
 		}
 	}

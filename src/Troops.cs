@@ -259,29 +259,23 @@ public class Troops : MonoBehaviour {
 		}
 		var movetiles = FindObjectsOfType (typeof(MovementTile));
 
-		MovementTile thisMoveTile = null;
 		foreach (MovementTile movetile in movetiles) {
-			thisMoveTile = movetile;
-			if(thisMoveTile.tag.ToString() == "Respawn"){
-				Destroy (thisMoveTile.gameObject);
+			if(movetile.tag.ToString() == "Respawn"){
+				Destroy (movetile.gameObject);
 			}
 		}
 		var targettiles = FindObjectsOfType (typeof(TargetTile));
 
-		TargetTile thistargettile = null;
-		foreach (TargetTile thissetarget in targettiles) {
-			thistargettile = thissetarget;
-			if(thistargettile.tag.ToString() == "Respawn"){
-				Destroy (thistargettile.gameObject);
+		foreach (TargetTile targettile in targettiles) {
+			if(targettile.tag.ToString() == "Respawn"){
+				Destroy (targettile.gameObject);
 			}
 		}
 
 		var selecttiles = FindObjectsOfType (typeof(SelectTile));
-		SelectTile thisselecttile=null;
 		foreach (SelectTile selecttile in selecttiles) {
-			thisselecttile = selecttile;
-			if(thisselecttile.tag.ToString() == "Respawn"){
-				Destroy (thisselecttile.gameObject);
+			if(selecttile.tag.ToString() == "Respawn"){
+				Destroy (selecttile.gameObject);
 			}
 		}
 	}
