@@ -617,7 +617,7 @@ public class Map : MonoBehaviour {
 					// Refreshes movement and the one-shot musket charge for the player's units
 					// only, counting them as it goes. Zero player units means defeat. If every
 					// unit on the board belongs to the player, the result is victory.
-					if (objTroop.Side.ToString() == playerside) {
+					if (objTroop.Side == playerside) {
 					
 						objTroop.MovementValue = objTroop.StartMoveValue;
 						objTroop.musketcharge = true;
@@ -704,7 +704,7 @@ public class Map : MonoBehaviour {
 					//transfer movement value TESTER
 					foreach (Troops objTroop in objsTroops) {
 						
-						if (objTroop.Side.ToString() == playerside) {
+						if (objTroop.Side == playerside) {
 							
 							objTroop.MovementValue = objTroop.StartMoveValue;
 							objTroop.musketcharge = true;
@@ -741,7 +741,7 @@ public class Map : MonoBehaviour {
 					//transfer movement value TESTER
 					foreach (Troops objTroop in objsTroops) {
 						
-						if (objTroop.Side.ToString() == playerside) {
+						if (objTroop.Side == playerside) {
 							
 							objTroop.MovementValue = objTroop.StartMoveValue;
 							objTroop.musketcharge = true;
@@ -800,10 +800,10 @@ public class Map : MonoBehaviour {
 
 		foreach (VictoryPoint objVictoryPoint in objsVictoryPoints) {
 		
-			if (objVictoryPoint.Side.ToString() == "France")
+			if (objVictoryPoint.Side == "France")
 				FranceVPCount++;
 		
-			if (objVictoryPoint.Side.ToString() == "AngloAllies")
+			if (objVictoryPoint.Side == "AngloAllies")
 				AngloAlliesVPCount++;
 		}
 
@@ -883,7 +883,7 @@ public class Map : MonoBehaviour {
 
 		foreach (Troops objAIPlayerTroop in objsAllTroops) {
 		
-			if (objAIPlayerTroop.Side.ToString() != playerside) {
+			if (objAIPlayerTroop.Side != playerside) {
 
 				yield return new WaitForSeconds(1);
 
@@ -928,7 +928,7 @@ public class Map : MonoBehaviour {
 						
 						foreach (VictoryPoint objVP in objsAllVPs) {
 						
-							if (objVP.Side.ToString() == playerside) {
+							if (objVP.Side == playerside) {
 								playerVPpositions.Add(objVP.transform.position);
 							}
 						}
@@ -971,7 +971,7 @@ public class Map : MonoBehaviour {
 					// unit stands on terrain with no defence bonus.
 					foreach (Troops objPlayerTroop in objsAllTroops) {
 						
-						if (objPlayerTroop.Side.ToString() == playerside && objPlayerTroop.type == "Cavalry" && objPlayerTroop != null) {
+						if (objPlayerTroop.Side == playerside && objPlayerTroop.type == "Cavalry" && objPlayerTroop != null) {
 							
 							if (Vector3.Distance(objAIPlayerTroop.transform.position, objPlayerTroop.transform.position) <= 2.0f)
 								cavwithin4 = true;
@@ -1160,7 +1160,7 @@ public class Map : MonoBehaviour {
 
 		foreach (Troops objTroop in objsAllTroops) {
 			
-			if (objTroop != null && objTroop.Side.ToString() == playerside) {
+			if (objTroop != null && objTroop.Side == playerside) {
 				
 				// playerTrooppositions is cleared by the AI loop after each unit. The coordinate
 				// strings keep growing across units within one AI turn.
@@ -1267,7 +1267,7 @@ public class Map : MonoBehaviour {
 		object[] objsMovementTiles = FindObjectsOfType(typeof(MovementTile));
 		foreach (MovementTile objMovementTiles in objsMovementTiles) {
 			
-			if (objMovementTiles.tag.ToString() == "Respawn") Destroy(objMovementTiles.gameObject);
+			if (objMovementTiles.tag == "Respawn") Destroy(objMovementTiles.gameObject);
 			
 		}
 		
@@ -1275,14 +1275,14 @@ public class Map : MonoBehaviour {
 		object[] objsTargetTiles = FindObjectsOfType(typeof(TargetTile));
 		foreach (TargetTile objTargetTiles in objsTargetTiles) {
 			
-			if (objTargetTiles.tag.ToString() == "Respawn") Destroy(objTargetTiles.gameObject);
+			if (objTargetTiles.tag == "Respawn") Destroy(objTargetTiles.gameObject);
 			
 		}
 		
 		object[] objsSelectTiles = FindObjectsOfType(typeof(SelectTile));
 		foreach (SelectTile objSelectTiles in objsSelectTiles) {
 			
-			if (objSelectTiles.tag.ToString() == "Respawn") Destroy(objSelectTiles.gameObject);
+			if (objSelectTiles.tag == "Respawn") Destroy(objSelectTiles.gameObject);
 			
 		}
 	}

@@ -60,19 +60,19 @@ public class MovementTile : MonoBehaviour {
 	void destroymovetiles() {
 		object[] moveTiles = FindObjectsOfType(typeof(MovementTile));
 		foreach (MovementTile go in moveTiles) {
-			if(go.tag.ToString() == "Respawn") {
+			if(go.tag == "Respawn") {
 				Destroy(go.gameObject);
 			}
 		}
 		object[] targtiles = FindObjectsOfType(typeof(TargetTile));
 		foreach (TargetTile go in targtiles) {
-			if(go.tag.ToString() == "Respawn") {
+			if(go.tag == "Respawn") {
 				Destroy(go.gameObject);
 			}
 		}
 		object[] selTiles = FindObjectsOfType(typeof(SelectTile));
 		foreach (SelectTile go in selTiles) {
-			if(go.tag.ToString() == "Respawn") {
+			if(go.tag == "Respawn") {
 				Destroy(go.gameObject);
 			}
 		}

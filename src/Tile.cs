@@ -21,13 +21,13 @@ public class Tile : MonoBehaviour {
 		object[] moveTiles = FindObjectsOfType(typeof(MovementTile));
 		foreach (MovementTile go in moveTiles) {
 			
-			if(go.tag.ToString() == "Respawn") {
+			if(go.tag == "Respawn") {
 				Destroy(go.gameObject);
 			}
 		}
 		object[] targtiles = FindObjectsOfType(typeof(TargetTile));
 		foreach (TargetTile go in targtiles) {
-			if(go.tag.ToString() == "Respawn") {
+			if(go.tag == "Respawn") {
 				Destroy(go.gameObject);
 			}
 		}

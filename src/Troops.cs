@@ -52,8 +52,8 @@ public class Troops : MonoBehaviour {
 	public void setplayerside(){
 		var maps =  FindObjectsOfType (typeof(Map));
 		foreach (Map map in maps) {
-			mapplayerside =(string) map.playerside;
-			mapplayerhasaccess =(bool) map.playerhasaccess;
+			mapplayerside = map.playerside;
+			mapplayerhasaccess = map.playerhasaccess;
 		}
 	}
 
@@ -260,21 +260,21 @@ public class Troops : MonoBehaviour {
 		var movetiles = FindObjectsOfType (typeof(MovementTile));
 
 		foreach (MovementTile movetile in movetiles) {
-			if(movetile.tag.ToString() == "Respawn"){
+			if(movetile.tag == "Respawn"){
 				Destroy (movetile.gameObject);
 			}
 		}
 		var targettiles = FindObjectsOfType (typeof(TargetTile));
 
 		foreach (TargetTile targettile in targettiles) {
-			if(targettile.tag.ToString() == "Respawn"){
+			if(targettile.tag == "Respawn"){
 				Destroy (targettile.gameObject);
 			}
 		}
 
 		var selecttiles = FindObjectsOfType (typeof(SelectTile));
 		foreach (SelectTile selecttile in selecttiles) {
-			if(selecttile.tag.ToString() == "Respawn"){
+			if(selecttile.tag == "Respawn"){
 				Destroy (selecttile.gameObject);
 			}
 		}
@@ -485,9 +485,9 @@ public class Troops : MonoBehaviour {
 		string stringdecimal = (Time.time-Convert.ToInt32(Time.time)).ToString(".0000000");
 		stringdecimal = stringdecimal.Substring(6, 2);
 		float moralecheck = float.Parse(stringdecimal);
-		float moralecheck2 =  (float)moralecheck / 100f;
+		float moralecheck2 =  moralecheck / 100f;
 
-		float checkagainst = ((float)objunitmotion.MoraleValue / 10.0f);
+		float checkagainst = (objunitmotion.MoraleValue / 10.0f);
 		bool retreated = false;
 		//roll condition vs morale
 		if (moralecheck2 > checkagainst) { 
