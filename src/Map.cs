@@ -910,7 +910,7 @@ public class Map : MonoBehaviour {
 				//Tactics
 				if (objAIPlayerTroop.type == "Infantry") {
 				
-					bool cavwithin4 = false;
+					bool cavwithin2 = false;
 					bool openground = false;
 					
 					int AIVPCount;
@@ -974,7 +974,7 @@ public class Map : MonoBehaviour {
 						if (objPlayerTroop.Side == playerside && objPlayerTroop.type == "Cavalry" && objPlayerTroop != null) {
 							
 							if (Vector3.Distance(objAIPlayerTroop.transform.position, objPlayerTroop.transform.position) <= 2.0f)
-								cavwithin4 = true;
+								cavwithin2 = true;
 						}
 					}
 					
@@ -985,7 +985,7 @@ public class Map : MonoBehaviour {
 						openground = true;
 					}
 					
-					if (cavwithin4 == true && openground == true) {
+					if (cavwithin2 == true && openground == true) {
 					
 						objAIPlayerTroop.squareformation = true;
 					}
@@ -1317,9 +1317,9 @@ public class Map : MonoBehaviour {
 		// shifts the digit positions. With a fraction of .3456789, the AI roll is 45 (digits 2-3),
 		// the player roll is 67 (digits 4-5) and checkMorale uses 89 (digits 6-7). Each roll
 		// ranges from 0 to 99.
-		string AIsCombatRandomSting = (Time.time - System.Convert.ToInt32(Time.time)).ToString(".0000000");	//get the decimal and convert it to a string.  this number should be a random value between 0 and 1.
-		AIsCombatRandomSting = AIsCombatRandomSting.Substring(2,2);	
-		float AIsCombatRandom = float.Parse(AIsCombatRandomSting);
+		string AIsCombatRandomString = (Time.time - System.Convert.ToInt32(Time.time)).ToString(".0000000");	//get the decimal and convert it to a string.  this number should be a random value between 0 and 1.
+		AIsCombatRandomString = AIsCombatRandomString.Substring(2,2);	
+		float AIsCombatRandom = float.Parse(AIsCombatRandomString);
 
 		string PlayerCombatRandomString = (Time.time - System.Convert.ToInt32(Time.time)).ToString(".0000000");	
 		PlayerCombatRandomString = PlayerCombatRandomString.Substring(4,2);	

@@ -581,30 +581,30 @@ public class Troops : MonoBehaviour {
 		decimal halfMovePoints = (decimal)MovePoints / 2;
 		while (rangering < halfMovePoints && stopring == false) {
 			rangering++;
-			Vector3 bleh = currentposition;
+			Vector3 tileposition = currentposition;
 			// Starts one ring above the centre and walks the six hex sides; the last side stops
 			// one short so the start tile is not made twice.
-			bleh = makemovehextile (new Vector3 (0.0f, 1.0f, 0.0f) * rangering + bleh + new Vector3 (0, 0, -1.0f), rangering, addtoring, addtocost);
+			tileposition = makemovehextile (new Vector3 (0.0f, 1.0f, 0.0f) * rangering + tileposition + new Vector3 (0, 0, -1.0f), rangering, addtoring, addtocost);
 			//go up left
 			for (int i = 0; i < rangering; ++i) {
-				bleh = makemovehextile (bleh + new Vector3 (-Mathf.Sqrt (3) / 2, -0.5f, -1.0f), rangering, addtoring, addtocost);
+				tileposition = makemovehextile (tileposition + new Vector3 (-Mathf.Sqrt (3) / 2, -0.5f, -1.0f), rangering, addtoring, addtocost);
 			}
 			for (int i = 0; i < rangering; ++i) {
-				bleh = makemovehextile (bleh + new Vector3 (0.0f, -1.0f, -1.0f), rangering, addtoring, addtocost);
-			}
-			
-			for (int i = 0; i < rangering; ++i) {
-				bleh = makemovehextile (bleh + new Vector3 (Mathf.Sqrt (3) / 2, -0.5f, -1.0f), rangering, addtoring, addtocost);
+				tileposition = makemovehextile (tileposition + new Vector3 (0.0f, -1.0f, -1.0f), rangering, addtoring, addtocost);
 			}
 			
 			for (int i = 0; i < rangering; ++i) {
-				bleh = makemovehextile (bleh + new Vector3 (Mathf.Sqrt (3) / 2, 0.5f, -1.0f), rangering, addtoring, addtocost);
+				tileposition = makemovehextile (tileposition + new Vector3 (Mathf.Sqrt (3) / 2, -0.5f, -1.0f), rangering, addtoring, addtocost);
+			}
+			
+			for (int i = 0; i < rangering; ++i) {
+				tileposition = makemovehextile (tileposition + new Vector3 (Mathf.Sqrt (3) / 2, 0.5f, -1.0f), rangering, addtoring, addtocost);
 			}
 			for (int i = 0; i < rangering; ++i) {
-				bleh = makemovehextile (bleh + new Vector3 (0.0f, 1.0f, -1.0f), rangering, addtoring, addtocost);
+				tileposition = makemovehextile (tileposition + new Vector3 (0.0f, 1.0f, -1.0f), rangering, addtoring, addtocost);
 			}
 			for (int i = 0; i < rangering-1; ++i) {
-				bleh = makemovehextile (bleh + new Vector3 (-Mathf.Sqrt (3) / 2, 0.5f, -1.0f), rangering, addtoring, addtocost);
+				tileposition = makemovehextile (tileposition + new Vector3 (-Mathf.Sqrt (3) / 2, 0.5f, -1.0f), rangering, addtoring, addtocost);
 			}
 			
 			

@@ -37,7 +37,7 @@ public class VictoryPoint : MonoBehaviour {
 	}
 
 	void OnGUI () {
-		var vbouncerposition = maincam.WorldToScreenPoint (transform.position);
-		GUI.DrawTexture (new Rect (vbouncerposition.x, Screen.height - vbouncerposition.y - 40, 30, 20), OccupantFlag);
+		var screenposition = maincam.WorldToScreenPoint (transform.position);
+		GUI.DrawTexture (new Rect (screenposition.x, Screen.height - screenposition.y - 40, 30, 20), OccupantFlag);
 	}
 }
